@@ -1,0 +1,9 @@
+namespace iGUI
+{
+	/// <summary>
+	/// The direction in which something turns.
+	/// </summary>
+	public enum iGUIRotateDirection{
+ClockWise,CounterClockWise
+	}
+}

@@ -70,6 +70,7 @@ public class Main : MonoBehaviour {
 	// [Controll App State]
 	//		Call from Awake, Only use this function for load state - [appState = Main.AppState.MAIN]
 	private void Awake(){
+		main = this;
 		appState = AppState.MAIN;
 		MenuNavigate(appState);
 		if( materialNode == null ){
@@ -294,10 +295,8 @@ public class Main : MonoBehaviour {
 		Bounds bodyBounds = bodyMesh.bounds;
 		Vector3 bodyCenter = bodyMesh.bounds.center;
 			
-		// The names are swapped: minx holds bounds.max.x and maxx holds bounds.min.x, so xrange is
-		// negative, and the negation below yields u = 0 at max x and u = 1 at min x.
-		float minx = bodyBounds.max.x;
-		float maxx = bodyBounds.min.x;
+		float minx = bodyBounds.min.x;
+		float maxx = bodyBounds.max.x;
 		
 		float maxy = bodyBounds.max.y;
 		float miny = bodyBounds.min.y;
@@ -568,9 +567,7 @@ public class Main : MonoBehaviour {
 		float x0 = 0.5f;
 		float L = 1.0f;
 		
-		// The base 2.6182818 is used in place of e, so the curve is flatter than the standard
-		// logistic with k 12; it still returns 0.5 at x 0.5.
-		return L / (1 + Mathf.Pow(2.6182818f, -k*(x-x0)));
+		return L / (1 + Mathf.Pow(2.7182818f, -k*(x-x0)));
 	}
 	
 	// the main function for manipulating the asset based on bra volume

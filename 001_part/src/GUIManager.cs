@@ -201,6 +201,8 @@ public class GUIManager : MonoBehaviour
 				// STATE_SAVING_SCREENSHOT.
 				return;
 			}
+			// On the device the plug-in saves the screen and answers with screenshotSaved.
+			Plugin.saveToPhotoAlbum();
 			break;
 		}
 		// State changes only after the switch, so the cases above still see the previous state.

@@ -89,7 +89,7 @@ namespace iGUI
 		/// </summary>
 		internal override void draw()
 		{
-			if (isRotate)
+			if (isRotate && e.type == EventType.Repaint)
 			{
 				// rotationSpeed doubles as units counted per second.
 				diff = rotationSpeed * iGUIRoot.deltaTime;

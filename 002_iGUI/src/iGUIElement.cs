@@ -196,9 +196,11 @@ namespace iGUI
 				T action = gameObject.AddComponent<T> ();
 				iGUIAction[] actionList = (iGUIAction[])fieldInfo.GetValue(this);
 				int len = actionList.Length;
-				// Array.Resize allocates a new array, so the result has to be written back into
-				// the field.
-				Array.Resize(ref actionList, len + 1);
+				// A new array of the field's own element type is allocated, so the result has to
+				// be written back into the field.
+				iGUIAction[] resized = (iGUIAction[])Array.CreateInstance(fieldInfo.FieldType.GetElementType(), len + 1);
+				Array.Copy(actionList, resized, len);
+				actionList = resized;
 				actionList[len] = action;
 				fieldInfo.SetValue(this, actionList);
 				action.init(this);
@@ -224,7 +226,9 @@ namespace iGUI
 				}
 				iGUIAction[] actionList = (iGUIAction[])fieldInfo.GetValue(this);
 				int len = actionList.Length;
-				Array.Resize(ref actionList, len + 1);
+				iGUIAction[] resized = (iGUIAction[])Array.CreateInstance(fieldInfo.FieldType.GetElementType(), len + 1);
+				Array.Copy(actionList, resized, len);
+				actionList = resized;
 				actionList[len] = action;
 				fieldInfo.SetValue(this, actionList);
 				action.init(this);
@@ -266,7 +270,9 @@ namespace iGUI
 					}
 				}
 				if (passed) {
-					Array.Resize(ref actionList, len - 1);
+					iGUIAction[] resized = (iGUIAction[])Array.CreateInstance(fieldInfo.FieldType.GetElementType(), len - 1);
+					Array.Copy(actionList, resized, len - 1);
+					actionList = resized;
 					fieldInfo.SetValue(this, actionList);
 				}
 			}
@@ -388,9 +394,9 @@ namespace iGUI
 		
 		public void setVariableName(string variableName) {
 			this.variableName = variableName;
-			// The field name is the camel-cased variableName, so "OkButton" targets okButton.
+			// The field name is variableName itself, as in injectVariables.
 			// Events are then looked up again under the new name.
-			System.Reflection.FieldInfo codeFieldInfo = iGUIRoot.codeType.GetField (getCamelCase (variableName));
+			System.Reflection.FieldInfo codeFieldInfo = iGUIRoot.codeType.GetField (variableName);
 			if (codeFieldInfo != null) {
 				codeFieldInfo.SetValue (iGUIRoot.codeComponent, this);
 			}
@@ -1868,8 +1874,8 @@ namespace iGUI
 						return;
 					}
 					if (element.smartObject == null) {
-						// Here the field is named exactly as variableName, while setVariableName
-						// lowers the first letter. A nested smart object is injected as its code
+						// Here the field is named exactly as variableName, as in setVariableName.
+						// A nested smart object is injected as its code
 						// component, under the smart object's variableName.
 						FieldInfo codeFieldInfo = iGUIRoot.codeType.GetField (element.variableName);
 						if (codeFieldInfo != null) {

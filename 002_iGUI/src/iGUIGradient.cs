@@ -146,10 +146,12 @@ public class iGUIGradient : iGUIElement
 
     public void setSharpness(float sharpness) {
         this.sharpness = sharpness;
+        refreshRect();
     }
 
     public void setPosition(float position) {
         this.position = position;
+        refreshRect();
     }
 
     internal override void draw()

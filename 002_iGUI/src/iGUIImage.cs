@@ -70,6 +70,14 @@ namespace iGUI
 					} else if (image != null) {
 						GUI.DrawTexture(rect, image, scaleMode, alpha, aspectRatio);
 					}
+				} else {
+					if (image != null) {
+						GUI.DrawTexture(rect, image, scaleMode, alpha, aspectRatio); 
+					}
+				}
+				// A release or tap is taken once, on its mouse-up event; on touch, where isMouseOver
+				// is not updated, the tap is tested against the image's rect.
+				if (e.type == EventType.MouseUp && (!iGUIRoot.hasTouch || rect.Contains(e.mousePosition))) {
 					if ( iGUIRoot.hasTouch ) {
 						// On touch, a tap count of 2 marks a double tap, and any other tap counts
 						// as a single click.
@@ -94,7 +102,7 @@ namespace iGUI
 							executeActions(onClick);
 						}
 					} else {
-						if (Input.GetMouseButtonUp(0)) {
+						if (isMouseOver) {
 							// A second release within 0.3 s of a click makes a double click. With
 							// fireClickEventOnDoubleClick set, that second release also raises
 							// Click first.
@@ -123,10 +131,6 @@ namespace iGUI
 								executeActions(onDoubleClick);
 							}
 						}
-					}
-				} else {
-					if (image != null) {
-						GUI.DrawTexture(rect, image, scaleMode, alpha, aspectRatio); 
 					}
 				}
 			} else {

@@ -164,6 +164,12 @@ namespace iGUI {
 
 		internal override void draw () {
 			beforeDraw();
+			// An empty maskCharacter falls back to a space; only its first character is ever used.
+			if (maskCharacter.Length > 0) {
+				maskChar = maskCharacter[0];
+			} else {
+				maskChar = ' ';
+			}
 			if (hasLabel) {
 				GUI.Label(labelRect, label, labelStyle);
 			}
@@ -173,8 +179,6 @@ namespace iGUI {
 				if (readOnly) {
 					visibleValue = "";
 					for (int i = 0; i < value.Length; i++) {
-						// maskChar is assigned further down in draw, so a read-only field drawn
-						// before any editable pass masks with the char default.
 						visibleValue += maskChar;
 					}
 					GUI.Label(textboxRect, visibleValue, style);
@@ -233,12 +237,6 @@ namespace iGUI {
 			// be set right before the field is drawn.
 			GUI.SetNextControlName (variableName);
 			iGUIRoot.useLayout = true;
-			// An empty maskCharacter falls back to a space; only its first character is ever used.
-			if (maskCharacter.Length > 0) {
-				maskChar = maskCharacter[0];
-			} else {
-				maskChar = ' ';
-			}
 			// Zero or a negative value means no length limit.
 			if (maxLength > 0) {
 				newValue = GUI.PasswordField (textboxRect, value, maskChar, maxLength, style);

@@ -95,6 +95,8 @@ namespace iGUI
 		/// </summary>
 		public override void act (iGUIElement target, Hashtable ht)
 		{
+			float fromWidth = this.fromWidth, fromHeight = this.fromHeight, fromLeft = this.fromLeft, fromTop = this.fromTop;
+			float toWidth = this.toWidth, toHeight = this.toHeight, toLeft = this.toLeft, toTop = this.toTop;
 			if(float.IsNaN(fromWidth))
 				fromWidth = target.positionAndSize.width;
 			if(float.IsNaN(fromHeight))

@@ -6,7 +6,7 @@ namespace iGUI {
 		public Texture2D emptyTexture;
 		public Texture2D barTexture;
 		/** Sets the margin between the bar and the empty background. */
-		public RectOffset borderOffset;
+		public RectOffset borderOffset = new RectOffset(0, 0, 0, 0);
 		
 		/** Sets the minimum value of the bar. */
 		public float min = 0f;

@@ -111,6 +111,11 @@ namespace iGUI
 		private bool lastEnabledLocal = true;
 		
 		/// <summary>
+		/// Counts the runs of the slideshow; coroutines started in an earlier run stop at their next step.
+		/// </summary>
+		private int run = 0;
+		
+		/// <summary>
 		/// Internal representation of the completed field.
 		/// </summary>
 		[HideInInspector]
@@ -300,26 +305,9 @@ namespace iGUI
 			// the element is re-enabled, so the sequence restarts from index 0.
 			if (willStart && Application.isPlaying && imageCount > 0)
 			{
-				StartCoroutine(enableImage(0, 1));
+				StartCoroutine(untilStopped(enableImage(0, 1)));
 				willStart = false;
 			}
-			
-			// The stops run only on the frame the element becomes disabled. StopCoroutine by name
-			// affects only coroutines started by name, and these were started from IEnumerator
-			// instances.
-			if (lastEnabledLocal && !enabled)
-			{
-				StopCoroutine("enableImage");
-				StopCoroutine("waitImage");
-				StopCoroutine("disableImage");
-			}
-			
-			if (!lastEnabledLocal && enabled)
-			{
-				willStart = true;
-			}
-			
-			lastEnabledLocal = enabled;
 			
 			beforeDraw();
 			for (int i = 0; i < imageCount; i++)
@@ -331,6 +319,39 @@ namespace iGUI
 			}
 			
 			base.draw();
+		}
+		
+		void Update()
+		{
+			// Update runs every frame, also while the element is disabled and draw is not called.
+			// The stops run only on the frame the element becomes disabled, and hide the images.
+			if (lastEnabledLocal && !enabled)
+			{
+				run++;
+				for (int i = 0; i < imageCount; i++)
+				{
+					enables[i] = false;
+				}
+			}
+			
+			if (!lastEnabledLocal && enabled)
+			{
+				willStart = true;
+			}
+			
+			lastEnabledLocal = enabled;
+		}
+		
+		/// <summary>
+		/// Steps routine while the run it was started in is current, so a stop ends it.
+		/// </summary>
+		private System.Collections.IEnumerator untilStopped(System.Collections.IEnumerator routine)
+		{
+			int startRun = run;
+			while (startRun == run && routine.MoveNext())
+			{
+				yield return routine.Current;
+			}
 		}
 		
 		/// <summary>
@@ -373,7 +394,7 @@ namespace iGUI
 			// Forced to exactly 1 because the last frame of the loop can leave t just under 1.
 			opacities[index] = 1;
 
-			StartCoroutine(waitImage(index));
+			StartCoroutine(untilStopped(waitImage(index)));
 		}
 		
 		/// <summary>
@@ -394,7 +415,7 @@ namespace iGUI
 				yield return null;
 			}
 			
-			StartCoroutine(disableImage(index));
+			StartCoroutine(untilStopped(disableImage(index)));
 		}
 		
 		/// <summary>
@@ -420,12 +441,12 @@ namespace iGUI
 					}
 					
 					// Flash the first image if the last one was reached.
-					StartCoroutine(enableImage((index+1) % imageCount, timeBetweenDisableEnable));
+					StartCoroutine(untilStopped(enableImage((index+1) % imageCount, timeBetweenDisableEnable)));
 				}
 			}
 			else
 			{
-				StartCoroutine(enableImage(index+1, timeBetweenDisableEnable));
+				StartCoroutine(untilStopped(enableImage(index+1, timeBetweenDisableEnable)));
 			}
 			
 			float startTime = Time.realtimeSinceStartup;

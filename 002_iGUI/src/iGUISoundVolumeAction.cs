@@ -28,7 +28,7 @@ namespace iGUI{
 				// matches full volume.
 				control.GetType().GetField("value").SetValue(control, 
 				(float)control.GetType().GetField("max").GetValue(control));
-			}else{
+			}else if(isSlider){
 				isFloat=false;
 				control.GetType().GetField("value").SetValue(control, 
 				(int)control.GetType().GetField("max").GetValue(control));

@@ -291,13 +291,13 @@ namespace iGUI
             {
                 case iGUITabAlignment.Center:
                     // E.g. width 400 with three 80-wide buttons starts them at x + 80.
-                    this.tabButtonsLeft = rect.x + (rect.width - (tabButtonRect.width * itemCount)) * 0.5f;
+                    this.tabButtonsLeft = rect.x + (rect.width - (tabButtonRect.width * itemCount) - tabButtonBetweenPadding * (itemCount - 1)) * 0.5f;
                     break;
                 case iGUITabAlignment.Left:
                     this.tabButtonsLeft = rect.x + tabButtonSidePadding;
                     break;
                 case iGUITabAlignment.Right:
-                    this.tabButtonsLeft = rect.x + (rect.width - (tabButtonRect.width * itemCount) - tabButtonSidePadding);
+                    this.tabButtonsLeft = rect.x + (rect.width - (tabButtonRect.width * itemCount) - tabButtonBetweenPadding * (itemCount - 1) - tabButtonSidePadding);
                     break;
             }
             // Centres the buttons vertically inside the title strip.

@@ -44,7 +44,7 @@ public class iGUITextureAnimation : MonoBehaviour {
 					targetFieldInfo.SetValue(targetElement, originalTexture);
 				}
 			}else{
-				targetProperty.SetValue(targetElement,originalTexture,null);
+				targetProperty.SetValue(targetObject,originalTexture,null);
 			}
 			targetFieldInfo = null;
 			targetProperty = null;
@@ -80,6 +80,7 @@ public class iGUITextureAnimation : MonoBehaviour {
 	
 	private Texture originalTexture = null;
 	private iGUIElement targetElement = null;
+	private object targetObject = null;// the object whose "background" property targetProperty is (for example the element's style.normal)
 	
 	private void Start(){
 		if(autoPlay){
@@ -89,7 +90,7 @@ public class iGUITextureAnimation : MonoBehaviour {
 	
 	public void play(){
 		m_state = iGUITextureAnimationState.Playing;
-		// Ping-pong starts half a frame early so the rounded index lands on frame 0 first. For
+		// Ping-pong starts half a frame early so frame 0 is first shown for a whole frame. For
 		// example, at 25 fps the start is -0.02 + 0.001 = -0.019 s.
 		if(pingPong && totalTimePassed == 0){
 			totalTimePassed = -1f/(2*framesPerSecond) + 0.001f;
@@ -126,7 +127,7 @@ public class iGUITextureAnimation : MonoBehaviour {
 				targetFieldInfo.SetValue(targetElement, originalTexture);
 			}
 		}else{
-			targetProperty.SetValue(targetElement,originalTexture,null);
+			targetProperty.SetValue(targetObject,originalTexture,null);
 		}
 		totalTimePassed = 0f;
 		lastFrame = -10;
@@ -156,9 +157,9 @@ public class iGUITextureAnimation : MonoBehaviour {
 			if(imagesCount>1  && m_target.Length > 0){
 				if(pingPong){
 					// PingPong runs from 0 to (count-1)/fps and back again. The extra half frame
-					// makes the rounding go through frames 0..count-1 evenly, for example
+					// makes the flooring go through frames 0..count-1 evenly, for example
 					// 0,1,2,3,2,1,0 for 4 images.
-					currentFrame = Mathf.RoundToInt(((Mathf.PingPong(totalTimePassed,(imagesCount-1)/framesPerSecond)+1f/(2*framesPerSecond)) * framesPerSecond)) % imagesCount;
+					currentFrame = Mathf.FloorToInt(((Mathf.PingPong(totalTimePassed,(imagesCount-1)/framesPerSecond)+1f/(2*framesPerSecond)) * framesPerSecond)) % imagesCount;
 				}else{
 					// The rounding can reach count at the end of a cycle, so the modulo wraps it
 					// to 0.
@@ -214,7 +215,7 @@ public class iGUITextureAnimation : MonoBehaviour {
 						executeCallback(cycleCompleteCallback);
 					}
 					if(targetProperty != null){
-					targetProperty.SetValue(targetElement, images[currentFrame], null);
+					targetProperty.SetValue(targetObject, images[currentFrame], null);
 					executeCallback(textureChangeCallback);
 					}else if(targetFieldInfo == null){
 						// "a.b" means field a, then property b on that field's type, then the
@@ -225,14 +226,15 @@ public class iGUITextureAnimation : MonoBehaviour {
 						
 						
 						if(parts.Length > 1){
+							targetObject = targetFieldInfo.FieldType.GetProperty(parts[1]).GetValue(targetFieldInfo.GetValue(targetElement), null);
 							targetProperty = targetFieldInfo.FieldType.GetProperty(parts[1]).PropertyType.GetProperty("background");
-							originalTexture = targetProperty.GetValue(targetElement,null) as Texture;
+							originalTexture = targetProperty.GetValue(targetObject,null) as Texture;
 						}else{
 							originalTexture = targetFieldInfo.GetValue(targetElement) as Texture;
 						}		
 						
 						if(targetProperty != null){
-							targetProperty.SetValue(targetElement, images[currentFrame], null);
+							targetProperty.SetValue(targetObject, images[currentFrame], null);
 							executeCallback(textureChangeCallback);
 						}else if(targetFieldInfo != null){
 							

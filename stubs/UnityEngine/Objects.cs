@@ -525,10 +525,13 @@ namespace UnityEngine {
 				foreach (object item in list) copy.Add(CopyValue(item, map));
 				return copy;
 			}
-			// A plain data object (GUIContent, GUIStyle, RectOffset, ...) is copied field by field.
+			// A serializable data object (GUIContent, GUIStyle, RectOffset, ...) is copied field by
+			// field; anything else, such as a System.Type, is shared.
+			Type type = value.GetType();
+			if (type.Assembly != typeof(Object).Assembly && (!type.IsSerializable || value is MemberInfo)) return value;
 			object clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
 			map[value] = clone;
-			for (Type t = value.GetType(); t != null && t != typeof(object); t = t.BaseType) {
+			for (Type t = type; t != null && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(Fields)) {
 					if (!f.IsLiteral) f.SetValue(clone, CopyValue(f.GetValue(value), map));
 				}

@@ -254,6 +254,8 @@ namespace iGUI
 			unstartedRoots = 0;
 			lastInputTime = -1f;
 			lastDeltaTime = 0f;
+			mousePositionGUI2D = lastMousePositionGUI2D = Vector2.zero;
+			mousePositionGUI = mousePositionGUI2D;
 			hasTouch = false;
 			touch = new Touch();
 			isTapped = false;

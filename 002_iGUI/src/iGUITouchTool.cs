@@ -62,7 +62,7 @@ public class SwipeUp : GestureRecognitor
 {
     public override bool validateGesture()
     {
-        return (GestureManager.velocityVector.y < -400 && GestureManager.velocityVector.y < Mathf.Abs(GestureManager.velocityVector.x) * -5);
+        return (GestureManager.velocityVector.y > 400 && GestureManager.velocityVector.y > Mathf.Abs(GestureManager.velocityVector.x) * 5);
     }
 }
 
@@ -70,7 +70,7 @@ public class SwipeDown : GestureRecognitor
 {
     public override bool validateGesture()
     {
-        return (GestureManager.velocityVector.y > 400 && GestureManager.velocityVector.y > Mathf.Abs(GestureManager.velocityVector.x) * 5);
+        return (GestureManager.velocityVector.y < -400 && GestureManager.velocityVector.y < Mathf.Abs(GestureManager.velocityVector.x) * -5);
     }
 }
 

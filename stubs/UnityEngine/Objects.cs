@@ -478,7 +478,8 @@ namespace UnityEngine {
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			GameObject copy = CopyTree(source, null, map);
 			copy.name = source.name + "(Clone)";
-			foreach (KeyValuePair<object, object> pair in map) {
+			// A snapshot: copying a data object adds it to the map.
+			foreach (KeyValuePair<object, object> pair in new List<KeyValuePair<object, object>>(map)) {
 				if (pair.Key is Component from && !(from is Transform)) CopyFields(from, pair.Value, from.GetType(), map);
 			}
 			copy.WakeTree();

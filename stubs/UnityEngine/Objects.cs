@@ -427,14 +427,6 @@ namespace UnityEngine {
 			}
 		}
 
-		internal Vector3 lossyScale {
-			get {
-				Vector3 s = m_LocalScale;
-				for (Transform p = m_Parent; p != null; p = p.m_Parent) s = new Vector3(s.x * p.m_LocalScale.x, s.y * p.m_LocalScale.y, s.z * p.m_LocalScale.z);
-				return s;
-			}
-		}
-
 		public Vector3 position {
 			get { return m_Parent == null ? m_LocalPosition : m_Parent.localToWorldMatrix.MultiplyPoint3x4(m_LocalPosition); }
 			set { m_LocalPosition = m_Parent == null ? value : m_Parent.localToWorldMatrix.inverse.MultiplyPoint3x4(value); }

@@ -178,7 +178,6 @@ namespace UnityEngine {
 		// Turns the queued input into this frame's Input state and GUI events.
 		static List<Event> TakeInput() {
 			List<Event> events = new List<Event>();
-			Vector2 start = pointer;
 			bool began = false, ended = false, moved = false;
 			foreach (Action a in queue) {
 				if (a.isKey) {
@@ -218,7 +217,6 @@ namespace UnityEngine {
 			if (IsTouchPlatform && (pointerDown || ended)) {
 				Touch touch = new Touch();
 				touch.position = new Vector2(pointer.x, Screen.height - pointer.y);
-				touch.deltaPosition = began ? Vector2.zero : new Vector2(pointer.x - start.x, start.y - pointer.y);
 				touch.deltaTime = FrameTime;
 				touch.tapCount = tapCount;
 				touch.phase = ended ? TouchPhase.Ended : began ? TouchPhase.Began : moved ? TouchPhase.Moved : TouchPhase.Stationary;

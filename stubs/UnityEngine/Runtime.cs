@@ -11,9 +11,7 @@ namespace UnityEngine {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
 	public struct Touch {
-		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public float deltaTime { get; internal set; }
 		public int tapCount { get; internal set; }
 		public TouchPhase phase { get; internal set; }

@@ -92,11 +92,20 @@ public class iGUIFieldAndContainerTests {
 		field.focusCallback = c => Log.Add("focusCallback");
 		field.enterKeyCallback = c => Log.Add("enterKeyCallback");
 		field.blurCallback = c => Log.Add("blurCallback");
+		field.value = "Hello";
 		Harness.Start(root);
+		field.focus();
+		Player.Frame();
+		Assert.Equal("Hello", field.getHighlightedText());
 		Harness.Click(field.rect);
-		Type("Bob");
-		Assert.Equal("Bob", field.value);
-		Assert.True(Harness.Drew("TextField", "Bob"), string.Join("\n", Player.DrawList));
+		Assert.Equal("", field.getHighlightedText());
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Frame();
+		Assert.Equal("lo", field.getHighlightedText());
+		Type("p");
+		Assert.Equal("Help", field.value);
+		Assert.True(Harness.Drew("TextField", "Help"), string.Join("\n", Player.DrawList));
 		Key(KeyCode.Return, 2);
 		Assert.Equal(new[] { "Focus", "focusCallback", "EnterKey", "enterKeyCallback", "Blur", "blurCallback" }, Log);
 	}
@@ -111,6 +120,12 @@ public class iGUIFieldAndContainerTests {
 		Key(KeyCode.Return);
 		Type("c");
 		Assert.Equal("ab\nc", area.value);
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Frame();
+		Assert.Equal("\nc", area.getHighlightedText());
+		Type("d");
+		Assert.Equal("abd", area.value);
 		Assert.Equal(new[] { "Focus" }, Log);
 		Player.Click(700, 900);
 		Assert.Equal(new[] { "Focus", "Blur" }, Log);

@@ -438,8 +438,7 @@ namespace iGUI
 		/// The selected text of the focused text control, "" when none.
 		/// </summary>
 		public static string getHighlightedText() {
-			// The engine gives no public way to read a text control's selection.
-			return "";
+			return ((TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), GUIUtility.keyboardControl)).SelectedText;
 		}
 
 		/// <summary>

@@ -29,6 +29,7 @@ namespace UnityEngine {
 		internal Vector2 delta { get; set; }
 		internal int button { get; set; }
 		internal int clickCount { get; set; }
+		internal bool shift { get; set; }
 
 		internal Event(EventType type, Vector2 screenPosition) {
 			this.type = type;
@@ -70,7 +71,7 @@ namespace UnityEngine {
 		}
 
 		public static int hotControl { get; set; }
-		internal static int keyboardControl;
+		public static int keyboardControl { get; set; }
 
 		static int s_NextId = 1;
 		static Event s_LastEvent;
@@ -79,10 +80,18 @@ namespace UnityEngine {
 		static Matrix4x4 s_Matrix = Matrix4x4.identity, s_Inverse = Matrix4x4.identity;
 		internal static readonly List<Clip> s_Clips = new List<Clip>();
 		static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
+		static readonly Dictionary<int, object> s_States = new Dictionary<int, object>();
 		static string s_PendingFocus;
 
 		// Ids run in order from the base set in BeginOnGUI, so a control gets the same id in every event.
 		public static int GetControlID(int hint, FocusType focus) => s_NextId++;
+
+		// The state kept for a control across events (a TextEditor for a text control), made when first asked for.
+		public static object GetStateObject(Type t, int controlID) {
+			object state;
+			if (!s_States.TryGetValue(controlID, out state) || state.GetType() != t) s_States[controlID] = state = Activator.CreateInstance(t);
+			return state;
+		}
 
 		internal static Matrix4x4 matrix {
 			get => s_Matrix;
@@ -130,6 +139,7 @@ namespace UnityEngine {
 			s_LastType = EventType.Ignore;
 			s_FocusClaimed = false;
 			s_Names.Clear();
+			s_States.Clear();
 			s_PendingFocus = null;
 			matrix = Matrix4x4.identity;
 			s_Clips.Clear();
@@ -474,23 +484,36 @@ namespace UnityEngine {
 
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) => DoText("TextArea", position, text, maxLength, true, '\0');
 
-		// A MouseDown inside takes keyboard focus; KeyDown events edit the focused control's text.
+		// A MouseDown inside takes keyboard focus with the cursor at the end; focus given by FocusControl
+		// selects a single-line control's whole text. KeyDown events edit the focused control's text.
 		static string DoText(string kind, Rect r, string text, int maxLength, bool multiline, char mask) {
 			int id = GUIUtility.GetControlID(s_TextHash, FocusType.Keyboard);
 			GUIUtility.NameControl(id, s_NextName);
 			s_NextName = null;
 			if (text == null) text = "";
 			if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
+			TextEditor editor = (TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), id);
+			editor.text = text;
+			editor.pos = Math.Min(editor.pos, text.Length);
+			editor.selectPos = Math.Min(editor.selectPos, text.Length);
+			bool focused = GUIUtility.keyboardControl == id;
+			if (focused && !editor.hasFocus) {
+				editor.pos = multiline ? 0 : text.Length;
+				editor.selectPos = 0;
+			}
+			editor.hasFocus = focused;
 			Event e = Event.current;
 			switch (TypeFor(id)) {
 			case EventType.MouseDown:
 				if (Hit(r)) {
 					GUIUtility.TakeFocus(id);
+					editor.hasFocus = true;
+					editor.pos = editor.selectPos = text.Length;
 					e.Use();
 				}
 				break;
 			case EventType.KeyDown:
-				if (GUIUtility.keyboardControl == id && enabled) text = EditText(e, text, maxLength, multiline);
+				if (focused && enabled) text = EditText(e, editor, maxLength, multiline);
 				break;
 			case EventType.Repaint:
 				Record(kind, r, mask != '\0' ? new string(mask, text.Length) : text);
@@ -499,20 +522,43 @@ namespace UnityEngine {
 			return text;
 		}
 
-		// Printable characters append, Backspace removes the last one, Return adds a line only in a TextArea.
-		static string EditText(Event e, string text, int maxLength, bool multiline) {
+		// Left/Right/Home/End move the cursor; with Shift the other end stays, selecting what is between.
+		// A printable character replaces the selection or goes in at the cursor, Backspace removes the
+		// selection or the character before the cursor, Return adds a line only in a TextArea.
+		static string EditText(Event e, TextEditor editor, int maxLength, bool multiline) {
+			string text = editor.text, insert;
 			char c = e.character;
-			if (e.keyCode == KeyCode.Backspace || c == '\b') {
-				if (text.Length > 0) text = text.Substring(0, text.Length - 1);
+			int start = Math.Min(editor.pos, editor.selectPos), selected = Math.Abs(editor.pos - editor.selectPos);
+			switch (e.keyCode) {
+			case KeyCode.LeftArrow:
+			case KeyCode.RightArrow:
+			case KeyCode.Home:
+			case KeyCode.End:
+				editor.pos = e.keyCode == KeyCode.Home ? 0 : e.keyCode == KeyCode.End ? text.Length :
+					Mathf.Clamp(editor.pos + (e.keyCode == KeyCode.LeftArrow ? -1 : 1), 0, text.Length);
+				if (!e.shift) editor.selectPos = editor.pos;
 				e.Use();
+				return text;
+			}
+			if (e.keyCode == KeyCode.Backspace || c == '\b') {
+				if (selected == 0 && start > 0) {
+					start--;
+					selected = 1;
+				}
+				insert = "";
 			} else if (e.keyCode == KeyCode.Return || c == '\n' || c == '\r') {
 				if (!multiline) return text;
-				if (maxLength < 0 || text.Length < maxLength) text += "\n";
-				e.Use();
+				insert = "\n";
 			} else if (c >= ' ' && c != '\u007f') {
-				if (maxLength < 0 || text.Length < maxLength) text += c;
-				e.Use();
+				insert = c.ToString();
+			} else {
+				return text;
 			}
+			if (insert.Length == 0 || maxLength < 0 || text.Length - selected < maxLength) {
+				text = editor.text = text.Remove(start, selected).Insert(start, insert);
+				editor.pos = editor.selectPos = start + insert.Length;
+			}
+			e.Use();
 			return text;
 		}
 
@@ -643,6 +689,16 @@ namespace UnityEngine {
 			s_WindowOrder.Remove(windowID);
 			s_WindowOrder.Add(windowID);
 		}
+	}
+
+	// The editing state of a text control, kept by GUIUtility.GetStateObject: the cursor (pos) and the
+	// selection's other end (selectPos).
+	public class TextEditor {
+		internal string text = "";
+		internal bool hasFocus;
+		public int pos, selectPos;
+
+		public string SelectedText => text.Substring(Math.Min(pos, selectPos), Math.Abs(pos - selectPos));
 	}
 
 	public class GUIStyleState {

@@ -15,7 +15,7 @@ namespace UnityEngine {
 			public Vector2 position;
 			public KeyCode key;
 			public string text;
-			public bool isKey;
+			public bool isKey, shift;
 		}
 
 		static readonly List<Action> queue = new List<Action>();
@@ -62,7 +62,7 @@ namespace UnityEngine {
 		public static void Drag(float x, float y) { Queue(Pointer.Drag, x, y); }
 		public static void Up(float x, float y) { Queue(Pointer.Up, x, y); }
 		public static void Wheel(float deltaY) { Queue(Pointer.Wheel, 0, deltaY); }
-		public static void Key(KeyCode key) { queue.Add(new Action { isKey = true, key = key }); }
+		public static void Key(KeyCode key, bool shift = false) { queue.Add(new Action { isKey = true, key = key, shift = shift }); }
 		public static void Type(string text) { queue.Add(new Action { isKey = true, text = text }); }
 
 		static void Queue(Pointer kind, float x, float y) {
@@ -244,8 +244,8 @@ namespace UnityEngine {
 				keyboard.Edit(a.key, character);
 				return;
 			}
-			events.Add(new Event(EventType.KeyDown, pointer) { keyCode = a.key, character = character });
-			events.Add(new Event(EventType.KeyUp, pointer) { keyCode = a.key });
+			events.Add(new Event(EventType.KeyDown, pointer) { keyCode = a.key, character = character, shift = a.shift });
+			events.Add(new Event(EventType.KeyUp, pointer) { keyCode = a.key, shift = a.shift });
 		}
 
 		internal static void Record(string kind, Rect screen, string text) {
@@ -281,11 +281,12 @@ namespace UnityEngine {
 			case "wheel": Wheel(Number(args, 0)); Frame(); break;
 			case "key":
 				KeyCode key;
-				if (!Enum.TryParse(rest, true, out key)) {
+				bool shift = rest.StartsWith("shift+", StringComparison.OrdinalIgnoreCase);
+				if (!Enum.TryParse(shift ? rest.Substring(6) : rest, true, out key)) {
 					Console.WriteLine("unknown key: " + rest);
 					return;
 				}
-				Key(key);
+				Key(key, shift);
 				Frame();
 				break;
 			case "type": Type(rest); Frame(); break;

@@ -17,6 +17,7 @@ public class ControlTestsCode : MonoBehaviour {
 	public void control_ClickDown(iGUIElement caller) { log.Add("ClickDown"); }
 	public void control_ClickUp(iGUIElement caller) { log.Add("ClickUp"); }
 	public void control_ValueChange(iGUIElement caller) { log.Add("ValueChange"); }
+	public void button_Click(iGUIElement caller) { log.Add("button Click"); }
 }
 
 public class iGUIControlTests {
@@ -232,15 +233,20 @@ public class iGUIControlTests {
 		Assert.Contains("Toggle (130,70 180x30) " + (single ? "[x] C" : "[ ] C"), Player.DrawList);
 	}
 
+	// The open list is a window: it takes the click before the buttons under it, drawn before ("button")
+	// or after ("over") the list, and paints over both.
 	[Fact]
 	public void DropDownListOpensSelectsAndCloses() {
 		iGUIDropDownList list = Control<iGUIDropDownList>(new Rect(10, 10, 300, 30));
 		list.options = new List<GUIContent> { new GUIContent("A"), new GUIContent("B"), new GUIContent("C") };
+		Harness.Add<iGUIButton>(root, "button", new Rect(130, 40, 180, 100)).label.text = "Under";
+		Harness.Add<iGUIButton>(root, "over", new Rect(130, 40, 180, 100)).label.text = "Under";
 		Harness.Start(root);
 		Assert.Contains("Button (130,10 180x30) Select...", Player.DrawList);
 		Player.Click(220, 25);
 		Player.Frames(10); // a list closes only once it has been open 0.3 s
 		Assert.Single(Lines("Window"));
+		Assert.True(Player.DrawList.ToList().FindLastIndex(l => l.EndsWith(") Under")) < Player.DrawList.ToList().IndexOf(Lines("Window")[0]), Shown());
 		Assert.StartsWith("Button (130,65 ", Lines("Button").Single(l => l.EndsWith(") B")));
 		Player.Click(200, 77);
 		Assert.Equal(1, list.selectedIndex);

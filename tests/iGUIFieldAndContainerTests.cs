@@ -18,6 +18,8 @@ public class FieldContainerCode : MonoBehaviour {
 	public void countdown_Complete(iGUIElement caller) { log.Add("Complete"); }
 	public void show_Complete(iGUIElement caller) { log.Add("Complete"); }
 	public void tabs_TabChange(iGUIElement caller) { log.Add("TabChange"); }
+	public void aButton_Click(iGUIElement caller) { log.Add("a"); }
+	public void bButton_Click(iGUIElement caller) { log.Add("b"); }
 }
 
 public class FieldContainerCardCode : MonoBehaviour {
@@ -449,28 +451,45 @@ public class iGUIFieldAndContainerTests {
 		Assert.Equal(r, Drawn("Window", "Tools"));
 	}
 
+	// A click in the overlap reaches the front window only; windows paint after the other controls,
+	// the front one last.
 	[Fact]
-	public void WindowBroughtToFrontLeadsTheWindowOrderAndToBackEndsIt() {
+	public void WindowBroughtToFrontTakesTheClickAndPaintsLastAndToBackGivesWay() {
 		iGUIRoot root = NewRoot();
 		iGUIWindow a = Harness.Add<iGUIWindow>(root, "1-a", new Rect(100, 100, 300, 200));
 		iGUIWindow b = Harness.Add<iGUIWindow>(root, "2-b", new Rect(150, 150, 300, 200));
+		a.label.text = "A";
+		b.label.text = "B";
+		Harness.Add<iGUIButton>(a, "aButton", new Rect(0, 0, 1, 1));
+		Harness.Add<iGUIButton>(b, "bButton", new Rect(0, 0, 1, 1));
+		Harness.Add<iGUILabel>(root, "3-caption", new Rect(0, 0, 100, 30)).label.text = "Caption";
 		Harness.Start(root);
-		Assert.Equal(new[] { a.windowId, b.windowId }, GUI.s_WindowOrder);
+		Player.Click(250, 220);
 		b.bringToFront();
-		Assert.Equal(new[] { b.windowId, a.windowId }, GUI.s_WindowOrder);
+		Player.Click(250, 220);
+		List<string> shown = new List<string>(Player.DrawList);
+		Assert.True(shown.FindIndex(l => l.EndsWith(") Caption")) < shown.FindIndex(l => l.EndsWith(") A")), string.Join("\n", shown));
+		Assert.True(shown.FindIndex(l => l.EndsWith(") A")) < shown.FindIndex(l => l.EndsWith(") B")), string.Join("\n", shown));
 		b.bringToBack();
-		Assert.Equal(new[] { a.windowId, b.windowId }, GUI.s_WindowOrder);
+		Player.Click(250, 220);
+		Assert.Equal(new[] { "a", "b", "a" }, Log);
 	}
 
+	// The box style is the root skin's style named after the type, else "box".
 	[Fact]
 	public void PanelDrawsItsBoxAndItsChildrenInsideIt() {
 		iGUIRoot root = NewRoot();
+		root.guiSkin = new GUISkin { customStyles = new[] { new GUIStyle { name = "GlassPanelBlue" } } };
 		iGUIPanel panel = Harness.Add<iGUIPanel>(root, "page", new Rect(50, 50, 300, 200));
+		panel.type = iGUIPanelType.GlassPanelBlue;
 		panel.label.text = "Page";
 		Harness.Add<iGUILabel>(panel, "caption", new Rect(10, 20, 100, 30)).label.text = "Caption";
+		iGUIPanel black = Harness.Add<iGUIPanel>(root, "black", new Rect(400, 50, 300, 200));
 		Harness.Start(root);
 		Assert.Equal(new Rect(50, 50, 300, 200), Drawn("Box", "Page"));
 		Assert.Equal(new Rect(60, 70, 100, 30), Drawn("Label", "Caption"));
+		Assert.Equal("GlassPanelBlue", panel.style.name);
+		Assert.Equal("box", black.style.name);
 	}
 
 	// ---- smart object ----

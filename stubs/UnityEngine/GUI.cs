@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine {
 	public enum EventType {
@@ -18,9 +19,13 @@ namespace UnityEngine {
 
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
-	// One GUI event. The Player makes a fresh one per input event, per Layout and per Repaint.
+	// One GUI event. The Player makes one per input event, per Layout and per Repaint, and copies each
+	// in turn into one object, as Unity does, so an Event kept from earlier reads the current one.
 	public class Event {
 		public static Event current { get; internal set; }
+		internal static readonly Event s_Current = new Event(EventType.Ignore, Vector2.zero);
+		static int s_Serial;
+		internal int serial; // which event the object holds now
 
 		internal Vector2 screenPosition; // GUI coordinates: origin top-left of the screen
 		public EventType type { get; internal set; }
@@ -57,6 +62,18 @@ namespace UnityEngine {
 			return type;
 		}
 
+		internal void CopyFrom(Event o) {
+			type = o.type;
+			screenPosition = o.screenPosition;
+			keyCode = o.keyCode;
+			character = o.character;
+			delta = o.delta;
+			button = o.button;
+			clickCount = o.clickCount;
+			shift = o.shift;
+			serial = ++s_Serial;
+		}
+
 		public override string ToString() => "Event:" + type + " " + screenPosition;
 	}
 
@@ -73,8 +90,8 @@ namespace UnityEngine {
 		public static int hotControl { get; set; }
 		public static int keyboardControl { get; set; }
 
-		static int s_NextId = 1;
-		static Event s_LastEvent;
+		internal static int s_NextId = 1;
+		static int s_LastSerial;
 		static EventType s_LastType = EventType.Ignore;
 		static bool s_FocusClaimed;
 		static Matrix4x4 s_Matrix = Matrix4x4.identity, s_Inverse = Matrix4x4.identity;
@@ -118,11 +135,12 @@ namespace UnityEngine {
 		// Called by the Player before each behaviour's OnGUI call, for every event.
 		internal static void BeginOnGUI(int owner) {
 			Event e = Event.current;
-			if (!ReferenceEquals(e, s_LastEvent)) NewEvent(e);
+			if (e.serial != s_LastSerial) NewEvent(e);
 			s_NextId = owner * 100000 + 1;
 			matrix = Matrix4x4.identity;
 			s_Clips.Clear();
 			GUI.ResetState();
+			GUI.BeginWindows(owner);
 		}
 
 		// Called by the Player after each OnGUI call; closes what the call left open.
@@ -135,7 +153,7 @@ namespace UnityEngine {
 		// Forgets all GUI state kept across frames (Player.Reset).
 		internal static void ResetState() {
 			hotControl = keyboardControl = 0;
-			s_LastEvent = null;
+			s_LastSerial = 0;
 			s_LastType = EventType.Ignore;
 			s_FocusClaimed = false;
 			s_Names.Clear();
@@ -152,8 +170,8 @@ namespace UnityEngine {
 		static void NewEvent(Event e) {
 			if (s_LastType == EventType.MouseDown && !s_FocusClaimed) keyboardControl = 0;
 			if (s_LastType == EventType.MouseUp) hotControl = 0;
-			s_LastEvent = e;
-			s_LastType = e == null ? EventType.Ignore : e.type;
+			s_LastSerial = e.serial;
+			s_LastType = e.type;
 			s_FocusClaimed = false;
 		}
 
@@ -254,12 +272,19 @@ namespace UnityEngine {
 	public static class GUI {
 		public delegate void WindowFunction(int id);
 
-		// Per-window state kept by id across events and frames.
+		// Per-window state kept by id across events and frames: the function and the GUI state of the
+		// last GUI.Window call, which the window runs in.
 		internal sealed class WindowState {
-			internal int id;
+			internal int id, owner, ranFor, paintedFrame = -1; // ranFor: the serial of the event its function last ran for
 			internal Rect rect;
+			internal bool moved; // dragged since the last GUI.Window call, which then keeps the dragged rect
 			internal Vector2 origin; // the window's x,y when its function was called (its clip origin)
 			internal Vector2 dragStart, dragRectStart;
+			internal WindowFunction func;
+			internal GUIContent title;
+			internal Matrix4x4 matrix;
+			internal GUISkin skin;
+			internal bool enabled;
 		}
 
 		// Per-scroll-view state kept by control id; the wheel sets pos and apply, read by the next Begin.
@@ -275,6 +300,8 @@ namespace UnityEngine {
 		static readonly Dictionary<int, WindowState> s_Windows = new Dictionary<int, WindowState>();
 		internal static readonly List<WindowState> s_WindowStack = new List<WindowState>();
 		internal static readonly List<int> s_WindowOrder = new List<int>(); // front first
+		static readonly List<WindowState> s_Drawn = new List<WindowState>(); // by the current OnGUI call
+		static int s_Owner;
 		static readonly Dictionary<int, ScrollState> s_Scrolls = new Dictionary<int, ScrollState>();
 		static readonly int s_ButtonHash = "Button".GetHashCode(), s_ToggleHash = "Toggle".GetHashCode(),
 			s_SliderHash = "Slider".GetHashCode(), s_TextHash = "TextField".GetHashCode(),
@@ -626,25 +653,84 @@ namespace UnityEngine {
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, GUIContent title, GUIStyle style) =>
 			DoWindow(id, clientRect, func, title, style);
 
-		// The function runs now, with window-local coordinates; the result is the rect after any drag.
+		// The window is kept with its function and this call's GUI state; the function runs after the
+		// OnGUI call, or before it for input (BeginWindows). The result is the rect after any drag.
 		static Rect DoWindow(int id, Rect rect, WindowFunction func, GUIContent title, GUIStyle style) {
 			WindowState w;
 			if (!s_Windows.TryGetValue(id, out w)) s_Windows[id] = w = new WindowState { id = id };
 			if (!s_WindowOrder.Contains(id)) s_WindowOrder.Add(id);
-			w.rect = rect;
-			w.origin = new Vector2(rect.x, rect.y);
-			Tooltip(rect, title);
-			Record("Window", rect, Text(title));
-			GUIUtility.Clip clip = GUIUtility.PushClip(rect, w.origin);
+			if (!w.moved) w.rect = rect;
+			w.moved = false;
+			w.func = func;
+			w.title = title;
+			w.owner = s_Owner;
+			w.matrix = GUIUtility.matrix;
+			w.skin = currentSkin;
+			w.enabled = enabled;
+			if (!s_Drawn.Contains(w)) s_Drawn.Add(w);
+			return w.rect;
+		}
+
+		// Before a behaviour's OnGUI: an input event goes first to the windows it painted at the last
+		// Repaint, front first, and a mouse event on one of them reaches nothing underneath.
+		internal static void BeginWindows(int owner) {
+			s_Owner = owner;
+			s_Drawn.Clear();
+			Event e = Event.current;
+			if (e.type == EventType.Layout || e.type == EventType.Repaint) return;
+			foreach (int id in s_WindowOrder.ToArray()) {
+				WindowState w = s_Windows[id];
+				if (e.type == EventType.Used) break;
+				if (w.owner != owner || w.paintedFrame != Player.frameCount - 1) continue;
+				if (RunWindow(w) && e.type != EventType.Used && (e.isMouse || e.type == EventType.ScrollWheel) && GUIUtility.hotControl == 0) e.Use();
+			}
+		}
+
+		// After a behaviour's OnGUI: the windows it drew that have not run for this event, back first,
+		// so windows paint over the other controls and the front one last.
+		internal static void EndWindows() {
+			while (true) {
+				WindowState next = null;
+				foreach (WindowState w in s_Drawn) {
+					if (w.ranFor != Event.current.serial && (next == null || s_WindowOrder.IndexOf(w.id) > s_WindowOrder.IndexOf(next.id))) next = w;
+				}
+				if (next == null) return;
+				RunWindow(next);
+			}
+		}
+
+		// Calls a window's function in its GUI state, with window-local coordinates and control ids of
+		// its own; true when the pointer is on the window.
+		static bool RunWindow(WindowState w) {
+			Event e = Event.current;
+			Matrix4x4 matrix = GUIUtility.matrix;
+			GUISkin skin = s_Skin;
+			bool wasEnabled = enabled;
+			int nextId = GUIUtility.s_NextId;
+			GUIUtility.matrix = w.matrix;
+			s_Skin = w.skin;
+			enabled = w.enabled;
+			GUIUtility.s_NextId = -(w.id + 1) * 10000;
+			w.ranFor = e.serial;
+			if (e.type == EventType.Repaint) w.paintedFrame = Player.frameCount;
+			bool over = w.rect.Contains(e.mousePosition);
+			w.origin = new Vector2(w.rect.x, w.rect.y);
+			Tooltip(w.rect, w.title);
+			Record("Window", w.rect, Text(w.title));
+			GUIUtility.Clip clip = GUIUtility.PushClip(w.rect, w.origin);
 			clip.window = w;
 			s_WindowStack.Add(w);
 			try {
-				if (func != null) func(id);
+				if (w.func != null) w.func(w.id);
 			} finally {
 				GUIUtility.PopClip(clip);
 				s_WindowStack.Remove(w);
+				GUIUtility.matrix = matrix;
+				s_Skin = skin;
+				enabled = wasEnabled;
+				GUIUtility.s_NextId = nextId;
 			}
-			return w.rect;
+			return over;
 		}
 
 		// Inside a window function: a MouseDown in position (window-local) starts a drag, MouseDrag
@@ -668,6 +754,7 @@ namespace UnityEngine {
 					Vector2 d = e.mousePosition + w.origin - w.dragStart;
 					w.rect.x = w.dragRectStart.x + d.x;
 					w.rect.y = w.dragRectStart.y + d.y;
+					w.moved = true;
 					e.Use();
 				}
 				break;
@@ -712,7 +799,7 @@ namespace UnityEngine {
 		GUIStyleState m_Normal = new GUIStyleState(), m_Active = new GUIStyleState(), m_Focused = new GUIStyleState();
 		RectOffset m_Border = new RectOffset(), m_Padding = new RectOffset(), m_Overflow = new RectOffset();
 
-		internal string name { get; set; } = "";
+		public string name { get; set; } = "";
 
 		public GUIStyleState normal { get => m_Normal; set => m_Normal = value ?? new GUIStyleState(); }
 		public GUIStyleState active { get => m_Active; set => m_Active = value ?? new GUIStyleState(); }
@@ -791,9 +878,12 @@ namespace UnityEngine {
 		public override string ToString() => m_Text;
 	}
 
-	// The built-in skin holds a plain set of styles under the names the project asks for.
+	// A skin holds a plain set of built-in styles under the names the project asks for, and the
+	// custom styles that its maker adds.
 	public class GUISkin : ScriptableObject {
 		readonly List<GUIStyle> m_Styles = new List<GUIStyle>();
+
+		public GUIStyle[] customStyles { get; set; } = new GUIStyle[0];
 
 		internal GUIStyle box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
 			verticalSlider, verticalSliderThumb, horizontalScrollbarThumb, scrollView;
@@ -803,7 +893,7 @@ namespace UnityEngine {
 		public GUIStyle verticalScrollbar => m_VerticalScrollbar;
 		public GUIStyle verticalScrollbarThumb => m_VerticalScrollbarThumb;
 
-		internal GUISkin() {
+		public GUISkin() {
 			box = Add("box", 4, 4, 4, 4, 6, TextAnchor.UpperCenter);
 			button = Add("button", 6, 6, 3, 3, 6, TextAnchor.MiddleCenter);
 			toggle = Add("toggle", 15, 0, 3, 0, 0, TextAnchor.UpperLeft);
@@ -835,11 +925,11 @@ namespace UnityEngine {
 			return s;
 		}
 
-		// Case-insensitive; null when the skin has no style of that name.
+		// Built-in styles, then custom ones; case-insensitive; null when the skin has no style of that name.
 		public GUIStyle FindStyle(string styleName) {
 			if (styleName == null) return null;
-			foreach (GUIStyle s in m_Styles) {
-				if (string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+			foreach (GUIStyle s in m_Styles.Concat(customStyles)) {
+				if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
 			}
 			return null;
 		}

@@ -160,14 +160,16 @@ namespace UnityEngine {
 		}
 
 		static void SendGUIEvent(Event e, bool layoutOnly) {
+			Event.s_Current.CopyFrom(e);
 			foreach (MonoBehaviour mb in Live()) {
 				StartOnce(mb);
 				if ((layoutOnly && !mb.useGUILayout) || !IsLive(mb)) continue;
 				if (!guiOwners.TryGetValue(mb, out int owner)) guiOwners[mb] = owner = nextGuiOwner++;
-				Event.current = e;
+				Event.current = Event.s_Current;
 				GUIUtility.BeginOnGUI(owner);
 				try {
 					mb.Call("OnGUI");
+					GUI.EndWindows();
 				} finally {
 					GUIUtility.EndOnGUI();
 					Event.current = null;

@@ -224,6 +224,7 @@ public class iGUIActionTests {
 	public void SoundVolumeActionOnASliderScalesTheVolumeAndMutesAtTheBottom() {
 		Build();
 		AudioSource music = new GameObject("music").AddComponent<AudioSource>();
+		music.volume = 0.8f;
 		iGUIFloatHorizontalSlider slider = Harness.Add<iGUIFloatHorizontalSlider>(root, "volume", new Rect(100, 200, 400, 30));
 		slider.labelWidth = 0;
 		slider.onValueChange = new iGUIAction[] { Act<iGUISoundVolumeAction>(slider) };
@@ -231,13 +232,16 @@ public class iGUIActionTests {
 		Harness.Start(root);
 		Assert.Equal(1f, slider.value);
 		Player.Click(300, 206);
-		Assert.Equal(0.5f, music.volume, 2);
+		Assert.Equal(0.4f, music.volume, 2);
 		Assert.False(music.mute);
 		Player.Click(100, 206);
 		Assert.True(music.mute);
+		// Unmuting goes back to the slider's level, from the level before the mute.
 		Player.Click(499, 206);
 		Assert.False(music.mute);
-		Assert.Equal(0.5f, music.volume, 2);
+		Assert.Equal(0.8f, music.volume, 2);
+		Player.Click(300, 206);
+		Assert.Equal(0.4f, music.volume, 2);
 	}
 
 	[Fact]
@@ -287,12 +291,17 @@ public class iGUIActionTests {
 		iGUITextureAnimation anim = Animate(image, "image", shown);
 		anim.loopType = loop;
 		Harness.Start(root);
-		Player.Frames(2);
+		// The first image is written by the first Update and held until a whole 1/fps has passed.
+		Assert.True(Harness.Drew("DrawTexture", "f0"));
+		Player.Frame();
+		Assert.True(Harness.Drew("DrawTexture", "f0"));
+		Player.Frame();
 		Assert.True(Harness.Drew("DrawTexture", "f1"));
 		Player.Frames(9);
 		Assert.Equal(state, anim.state);
 		Assert.Equal(last, image.image.name);
 		Assert.Single(shown, "cycle");
+		Assert.StartsWith("0 1 2 cycle", string.Join(" ", shown));
 	}
 
 	[Fact]
@@ -317,7 +326,7 @@ public class iGUIActionTests {
 		Harness.Start(root);
 		Player.Frames(2);
 		Assert.Equal("f1", go.style.normal.background.name);
-		Assert.Equal("1", string.Join(" ", shown));
+		Assert.Equal("0 1", string.Join(" ", shown));
 		anim.stop();
 		Assert.Same(still, go.style.normal.background);
 	}

@@ -354,6 +354,12 @@ public class iGUIFieldAndContainerTests {
 		Player.Frames(20);
 		Assert.Equal(new Vector2(0, 120), view.scrollPosition);
 		Assert.Equal(30, Drawn("Label", "row").y);
+		// A root with no skin of its own scrolls as far as GUI.skin's scrollbars allow.
+		view.scrollToBottom();
+		Player.Frames(35);
+		view.scrollToRight();
+		Player.Frames(35);
+		Assert.Equal(new Vector2(200, 400), view.scrollPosition);
 	}
 
 	// ---- tab panel, window, panel ----

@@ -762,7 +762,7 @@ public class iGUIScrollView : iGUIElement
 	{
 		// The target is area height minus view height plus the horizontal scrollbar height, so the
 		// last row is not hidden behind the scrollbar.
-		scrollToVertical(scrollArea.height-rect.height+iGUIRoot.skin.horizontalScrollbar.fixedHeight,time);
+		scrollToVertical(scrollArea.height-rect.height+getStyle("horizontalScrollbar").fixedHeight,time);
 	}
 
 	/// <summary>
@@ -780,7 +780,7 @@ public class iGUIScrollView : iGUIElement
 	public void scrollToRight(float time)
 	{
 		// Same as scrollToBottom, adding the vertical scrollbar width.
-		scrollToHorizontal(scrollArea.width-rect.width+iGUIRoot.skin.verticalScrollbar.fixedWidth,time);
+		scrollToHorizontal(scrollArea.width-rect.width+getStyle("verticalScrollbar").fixedWidth,time);
 	}
 
 	/// <summary>

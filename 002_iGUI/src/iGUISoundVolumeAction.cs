@@ -9,6 +9,7 @@ namespace iGUI{
 		/// level.
 		/// </summary>
 		float lastVolume=-100;
+		float audibleVolume;// the last level above mute, which an unmute rescales from
 		bool isSlider=false;
 		bool isFloat=false;
 		
@@ -56,10 +57,10 @@ namespace iGUI{
 					currentVolume=((float)(value-min))/((float)(max-min));
 				}
 			}else{
-				// With no slider, act toggles: a previous level of 0.05 (muted) switches to full,
-				// and any other level switches to mute.
+				// With no slider, act toggles: a previous level of 0.05 (muted) switches back to
+				// the last audible level, and any other level switches to mute.
 				if(Mathf.Approximately(lastVolume, 0.05f)){
-					currentVolume=1;
+					currentVolume=audibleVolume;
 				}else{
 					currentVolume=0;
 				}
@@ -70,7 +71,7 @@ namespace iGUI{
 				currentVolume=0.05f;
 			}
 			if(lastVolume<-99){
-				lastVolume=startVolume;
+				lastVolume=audibleVolume=startVolume;
 			}
 			Object[] autos=GameObject.FindObjectsOfType(typeof(AudioSource));
 			
@@ -79,6 +80,7 @@ namespace iGUI{
 					item.mute=true;
 				}else if(lastVolume<0.06f){
 					item.mute=false;
+					item.audio.volume=(item.audio.volume/audibleVolume)*currentVolume;
 				}else{
 					// Scales each source by the change in level, so the sources keep their volumes
 					// relative to each other.
@@ -88,6 +90,9 @@ namespace iGUI{
 			}
 			
 			lastVolume=currentVolume;
+			if(currentVolume>=0.06f){
+				audibleVolume=currentVolume;
+			}
 			
 		}
 	}

@@ -152,7 +152,8 @@ public class iGUITextureAnimation : MonoBehaviour {
 		totalTimePassed += iGUIRoot.deltaTime;
 		if(targetElement == null){
 			targetElement = this.GetComponent<iGUIElement>();
-		}else{
+		}
+		if(targetElement != null){
 			
 			if(imagesCount>1  && m_target.Length > 0){
 				if(pingPong){
@@ -161,9 +162,9 @@ public class iGUITextureAnimation : MonoBehaviour {
 					// 0,1,2,3,2,1,0 for 4 images.
 					currentFrame = Mathf.FloorToInt(((Mathf.PingPong(totalTimePassed,(imagesCount-1)/framesPerSecond)+1f/(2*framesPerSecond)) * framesPerSecond)) % imagesCount;
 				}else{
-					// The rounding can reach count at the end of a cycle, so the modulo wraps it
+					// The flooring reaches count at the end of a cycle, so the modulo wraps it
 					// to 0.
-					currentFrame = Mathf.RoundToInt(totalTimePassed * framesPerSecond) % imagesCount;
+					currentFrame = Mathf.FloorToInt(totalTimePassed * framesPerSecond) % imagesCount;
 				}
 				if(lastFrame != currentFrame){
 					

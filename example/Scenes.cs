@@ -59,7 +59,10 @@ public static class Scenes {
 			Label("userCupSizeLabel", "What is your current cup size?", new Rect(84, 100, 600, 60)),
 			Slider("cupSizeSlider", "Cup size", 0, 2, 1));
 		m.EditZoom = Menu("EditZoom", screens.transform,
-			Label("editZoomLabel", "Position and scale your photo to fit over the 3D model.", new Rect(84, 100, 600, 60)));
+			Label("editZoomLabel", "Position and scale your photo to fit over the 3D model.", new Rect(84, 100, 600, 60)),
+			Slider("moveAcrossSlider", "Move across", -0.5f, 0.5f, 0, 700),
+			Slider("moveUpSlider", "Move up", -0.5f, 0.5f, 0, 760),
+			Slider("zoomSlider", "Zoom", 0.5f, 2, 1, 820));
 		m.AjustModel = Menu("AjustModel", screens.transform,
 			Slider("upperWidthSlider", "Upper", 0.5f, 1.5f, 1, 700),
 			Slider("midWidthSlider", "Middle", 0.5f, 1.5f, 1, 760),

@@ -34,6 +34,15 @@ public class MainTests {
 		Player.Frames(10);
 	}
 	static void Slide(float y, float t) { Player.Click(TrackX + TrackWidth * t, y + 6); }
+	// Press the slider at one point of its track, drag to another and let go.
+	static void Drag(float y, float from, float to) {
+		Player.Down(TrackX + TrackWidth * from, y + 6);
+		Player.Frame();
+		Player.Drag(TrackX + TrackWidth * to, y + 6);
+		Player.Frame();
+		Player.Up(TrackX + TrackWidth * to, y + 6);
+		Player.Frame();
+	}
 
 	static Renderer MaterialNode() { return GameObject.FindGameObjectWithTag("MaterialNode").renderer; }
 	static Vector2[] Uvs(Main m) { return m.bodyRenderer.sharedMesh.uv; }
@@ -205,7 +214,7 @@ public class MainTests {
 	}
 
 	// At EDITZOOM without a photo the fit is reset at a square aspect from the original UVs, however
-	// the UVs were panned before.
+	// the UVs were panned before; the Move slider keeps its value, so it pans on from there.
 	[Fact]
 	public void ResetOverlayImageFitsTheOriginalUVs() {
 		Main m = Build();
@@ -213,7 +222,7 @@ public class MainTests {
 		Next();
 		AssertFit(m, 1, 1);
 		Vector2[] fitted = Uvs(m);
-		m.PanTextureOverlay(new Vector2(0.2f, 0.1f));
+		Slide(700, 0.7f);	// Move across -0.5..0.5: 0.2
 		Back();
 		Next();
 		Vector2[] uv = Uvs(m);
@@ -221,20 +230,32 @@ public class MainTests {
 			Near(fitted[i].x, uv[i].x, "u of vertex " + i);
 			Near(fitted[i].y, uv[i].y, "v of vertex " + i);
 		}
+		Slide(700, 0.9f);	// 0.4
+		for (int i = 0; i < uv.Length; i++) Near(fitted[i].x - 0.2f, Uvs(m)[i].x, "u of vertex " + i);
 	}
 
+	// The Move sliders pan every UV against each change, so the photo moves the slider's way on the
+	// model; Zoom scales the UVs by last / new value about the UV under the screen centre, so the photo
+	// grows as it goes up.
 	[Fact]
-	public void PanShiftsEveryUVByTheDelta() {
+	public void EditZoomSlidersPanAndZoomThePhoto() {
 		Main m = Build();
 		Player.Click(MenuX, StartY);
 		Next();
 		Vector2[] before = Uvs(m);
-		m.PanTextureOverlay(new Vector2(0.1f, -0.05f));
-		m.PanTextureOverlay(new Vector2(0.1f, -0.05f));
-		Vector2[] after = Uvs(m);
-		for (int i = 0; i < after.Length; i++) {
-			Near(before[i].x + 0.2f, after[i].x, "u of vertex " + i);
-			Near(before[i].y - 0.1f, after[i].y, "v of vertex " + i);
+		Drag(700, 0.6f, 0.8f);	// Move across -0.5..0.5: 0.1, then 0.3
+		Slide(760, 0.4f);	// Move up: -0.1
+		Vector2[] panned = Uvs(m);
+		for (int i = 0; i < panned.Length; i++) {
+			Near(before[i].x - 0.3f, panned[i].x, "u of vertex " + i);
+			Near(before[i].y + 0.1f, panned[i].y, "v of vertex " + i);
+		}
+		Vector2 centre = m.GetCenterUV();
+		Drag(820, 0.5f, 1);	// Zoom 0.5..2: 1.25, then 2
+		Vector2[] zoomed = Uvs(m);
+		for (int i = 0; i < zoomed.Length; i++) {
+			Near(centre.x + (panned[i].x - centre.x) / 2, zoomed[i].x, "u of vertex " + i);
+			Near(centre.y + (panned[i].y - centre.y) / 2, zoomed[i].y, "v of vertex " + i);
 		}
 	}
 
@@ -246,8 +267,8 @@ public class MainTests {
 		Next();
 		Vector2[] before = Uvs(m);
 		m.scaleModelsUpperBodyWidth(1.2f);
-		Vector2 delta = new Vector2(0.1f, 0.05f);
-		m.PanTextureOverlay(delta);
+		Vector2 delta = new Vector2(0.2f, 0);
+		Slide(700, 0.3f);	// Move across: -0.2
 		Vector2 centre = before[CentreVertex] + delta;
 		Vector2[] after = Uvs(m);
 		Vector3[] vertices = Vertices(m);

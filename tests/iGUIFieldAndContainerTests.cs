@@ -63,6 +63,13 @@ public class iGUIFieldAndContainerTests {
 
 	// ---- text field, text area, password field ----
 
+	// Selects the two characters before the cursor.
+	static void ShiftLeftTwice() {
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Key(KeyCode.LeftArrow, true);
+		Player.Frame();
+	}
+
 	static iGUIElement AddTextControl(iGUIRoot root, string kind, int maxLength) {
 		Rect r = new Rect(100, 100, 300, 60);
 		switch (kind) {
@@ -101,9 +108,7 @@ public class iGUIFieldAndContainerTests {
 		Assert.Equal("Hello", field.getHighlightedText());
 		Harness.Click(field.rect);
 		Assert.Equal("", field.getHighlightedText());
-		Player.Key(KeyCode.LeftArrow, true);
-		Player.Key(KeyCode.LeftArrow, true);
-		Player.Frame();
+		ShiftLeftTwice();
 		Assert.Equal("lo", field.getHighlightedText());
 		Type("p");
 		Assert.Equal("Help", field.value);
@@ -122,9 +127,7 @@ public class iGUIFieldAndContainerTests {
 		Key(KeyCode.Return);
 		Type("c");
 		Assert.Equal("ab\nc", area.value);
-		Player.Key(KeyCode.LeftArrow, true);
-		Player.Key(KeyCode.LeftArrow, true);
-		Player.Frame();
+		ShiftLeftTwice();
 		Assert.Equal("\nc", area.getHighlightedText());
 		Type("d");
 		Assert.Equal("abd", area.value);

@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine (UnityEngine): the immediate-mode GUI (GUI, GUIUtility, GUIStyle, GUISkin, GUIContent, Event) and its control logic. Not Unity's code; written from the callers.
+// Stand-in for Unity's engine (UnityEngine): the immediate-mode GUI (GUI, GUIUtility, GUIStyle, GUISkin, GUIContent, Event, TextEditor) and its control logic. Not Unity's code; written from the callers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -153,12 +153,15 @@ public class GUIManagerTests {
 		Assert.Equal(1f, asset.uv[inRow * 5 + 4].x, 4);
 	}
 
-	// The slider runs 0.5..1.4 across x 30..738; the rest positions are x -1.5 and 1.5 at y 13.
+	// The slider runs 0.5..1.4 across x 30..738; the rest positions are x -1.5 and 1.5 at y 13. A
+	// slide back below 1.148 returns the bones to rest.
 	[Theory]
-	[InlineData(750, 1.4f, 0.963144f)]
-	[InlineData(384, 0.95f, 0f)]
-	public void CupSizeSliderScalesTheBreastBonesAndPushesThemApartAbove1148(float x, float size, float push) {
+	[InlineData(0, 750, 1.4f, 0.963144f)]
+	[InlineData(0, 384, 0.95f, 0f)]
+	[InlineData(750, 384, 0.95f, 0f)]
+	public void CupSizeSliderScalesTheBreastBonesAndPushesThemApartAbove1148(float before, float x, float size, float push) {
 		At(2);
+		if (before > 0) Slide(Screen.height - 75, before);
 		Slide(Screen.height - 75, x);
 		Transform left = Find("leftboob"), right = Find("rightboob");
 		Assert.Equal(size, left.localScale.x, 4);

@@ -108,6 +108,9 @@ public class GUIManager : MonoBehaviour
 		
 			breastBoneLeft.transform.localPosition = newLeftBonePos;
 			breastBoneRight.transform.localPosition = newRightBonePos;
+		} else {
+			breastBoneLeft.transform.localPosition = defaultLeftPos;
+			breastBoneRight.transform.localPosition = defaultRightPos;
 		}
 
 		// scale the bones in the direction of the breast size

@@ -181,6 +181,8 @@ public class iGUIActionTests {
 		Harness.Start(root);
 		iGUIOpacityAnimation fade = target.addAction<iGUIOpacityAnimation>("enableAnimation");
 		fade.time = 0.5f;
+		// By type name too, into the other animation list.
+		Assert.Same(target.addAction("iGUIRotateAnimation", "disableAnimation"), Assert.Single(target.disableAnimation));
 		target.setEnabled(true);
 		Player.Frames(7);
 		Assert.InRange(target.opacity, 0.2f, 0.8f);

@@ -255,6 +255,35 @@ public class iGUIControlTests {
 		Assert.Contains("Button (130,10 180x30) B", Player.DrawList);
 	}
 
+	// Removing an option before the selection keeps the same option selected; removing the selected
+	// one leaves none.
+	[Theory]
+	[InlineData(0, "B", 0)]
+	[InlineData(1, "Select...", -1)]
+	public void DropDownListRemovingAnOptionKeepsTheSelectedOption(int index, string shown, int selected) {
+		iGUIDropDownList list = Control<iGUIDropDownList>(new Rect(10, 10, 300, 30));
+		list.options = new List<GUIContent> { new GUIContent("A"), new GUIContent("B"), new GUIContent("C") };
+		list.selectedIndex = 1;
+		Harness.Start(root);
+		list.removeOption(index);
+		Player.Frame();
+		Assert.Equal(selected, list.selectedIndex);
+		Assert.Contains("Button (130,10 180x30) " + shown, Player.DrawList);
+	}
+
+	// Without a label the list opens right under the button, which then takes the whole width.
+	[Fact]
+	public void DropDownListWhoseLabelIsRemovedOpensUnderItsButton() {
+		iGUIDropDownList list = Control<iGUIDropDownList>(new Rect(10, 10, 300, 30));
+		list.options = new List<GUIContent> { new GUIContent("A") };
+		Harness.Start(root);
+		list.setLabelWidth(0);
+		Player.Click(160, 25);
+		Player.Frames(2);
+		Assert.Contains("Button (10,10 300x30) Select...", Player.DrawList);
+		Assert.StartsWith("Window (10,40 ", Assert.Single(Lines("Window")));
+	}
+
 	[Fact]
 	public void DropDownListShowsEmptyTextForIndexOutsideOptions() {
 		iGUIDropDownList list = Control<iGUIDropDownList>(new Rect(10, 10, 300, 30));

@@ -324,6 +324,34 @@ public class iGUIFieldAndContainerTests {
 		Assert.Empty(Log);
 	}
 
+	// refreshStyle, which the start runs, shuffles a shuffled show; either of two images can come first.
+	[Fact]
+	public void ShuffledSlideShowPutsEitherOfTwoImagesFirst() {
+		iGUIRoot root = NewRoot();
+		iGUISlideShow show = AddShow(root, false);
+		show.shuffle = true;
+		Harness.Start(root);
+		HashSet<string> firsts = new HashSet<string>();
+		for (int i = 0; i < 20; i++) {
+			show.refreshStyle();
+			firsts.Add(show.labels[0].text);
+		}
+		Assert.Equal(new HashSet<string> { "first", "second" }, firsts);
+	}
+
+	// A looping show of one image flashes it twice; one added to an empty show at run time is shown.
+	[Fact]
+	public void ImageAddedToAnEmptyLoopingSlideShowIsShown() {
+		iGUIRoot root = NewRoot();
+		iGUISlideShow show = Harness.Add<iGUISlideShow>(root, "show", new Rect(0, 0, 200, 100));
+		show.loop = true;
+		Harness.Start(root);
+		show.addImage(new Texture2D(2, 2, TextureFormat.ARGB32, false), iGUIImageScaleMode.StretchToFill);
+		Player.Frames(60);
+		Assert.True(Harness.Drew("Box", ""), string.Join("\n", Player.DrawList));
+		Assert.Empty(UnityEngine.Debug.errors);
+	}
+
 	// ---- scroll view ----
 
 	static iGUIScrollView AddScrollView(iGUIRoot root) {
@@ -426,6 +454,19 @@ public class iGUIFieldAndContainerTests {
 		Assert.True(Harness.Drew("Box", "Game Stats") && !Harness.Drew("Button", "Settings"), string.Join("\n", Player.DrawList));
 		Assert.Equal(new[] { "TabChange" }, Log);
 		Assert.False(tabs.removePanel(root));
+	}
+
+	// The selected tab's style takes the dynamic font size with the others.
+	[Fact]
+	public void TabPanelDynamicFontSizeReachesTheSelectedTab() {
+		iGUIRoot root = NewRoot();
+		root.dynamicFontResizing = true;
+		iGUITabPanel tabs = AddTabs(root);
+		Harness.Start(root);
+		tabs.setDynamicFontSize(0.5f);
+		GUIStyle selected = (GUIStyle)typeof(iGUITabPanel).GetField("tabLeftActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(tabs);
+		Assert.Equal(22, tabs.tabLeft.fontSize);
+		Assert.Equal(22, selected.fontSize);
 	}
 
 	// Issue 6: centring left out the gap between the tabs.

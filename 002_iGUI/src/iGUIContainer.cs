@@ -61,9 +61,10 @@ namespace iGUI
             }
             if (prefab != null)
             {
+                GameObject newSmartObject = null;
                 try
                 {
-                    GameObject newSmartObject = (GameObject)GameObject.Instantiate(prefab);
+                    newSmartObject = (GameObject)GameObject.Instantiate(prefab);
                     newSmartObject.transform.parent = transform;
                     iGUIElement newSmartObjectElement = newSmartObject.GetComponent<iGUIElement>();
                     iGUISmartObject smartCtr = newSmartObject.GetComponent<iGUISmartObject>();
@@ -82,6 +83,9 @@ namespace iGUI
                 }
                 catch
                 {
+                    // The half set up copy is not left among the children.
+                    if (newSmartObject != null)
+                        DestroyImmediate(newSmartObject);
                     Debug.LogError("Smart object with name " + smartObjectName + " cannot created.");
                 }
             }

@@ -276,6 +276,7 @@ namespace iGUI
 			else
 			{
 				hasLabel = false;
+				labelRect.width = 0;
 				comboRect = rect;
 			}
 			
@@ -652,17 +653,23 @@ namespace iGUI
 		/// </param>
 		public GUIContent removeOption(int index)
 		{
-			// Negative indexes are not checked here. Removal does not adjust selectedIndex, so the
-			// selection can move to another item or fall out of range.
-			if (index >= options.Count)
+			if (index < 0 || index >= options.Count)
 			{
 				return null;
 			}
 			
 			GUIContent removedOption = options[index];
-			// Remove deletes the first equal entry, which is not always the one at index when
-			// duplicates exist.
-			options.Remove(options[index]);
+			options.RemoveAt(index);
+			// Removing before the selection moves the index back, so the same option stays
+			// selected; removing the selected option leaves none selected.
+			if (index < selectedIndex)
+			{
+				selectedIndex--;
+			}
+			else if (index == selectedIndex)
+			{
+				selectedIndex = -1;
+			}
 			refreshRect();
 			
 			return removedOption;
@@ -683,6 +690,14 @@ namespace iGUI
 			{
 				int index = options.IndexOf(option);
 				options.RemoveAt(index);
+				if (index < selectedIndex)
+				{
+					selectedIndex--;
+				}
+				else if (index == selectedIndex)
+				{
+					selectedIndex = -1;
+				}
 				refreshRect();
 				
 				return true;

@@ -236,10 +236,8 @@ namespace iGUI
 				}
 				
 				//Restoring matrix.
-				if (isRotate)
+				if (isRotate && e.type == EventType.Repaint)
 				{
-					// The inverse rotation is applied even on non-Repaint events, although the
-					// forward rotation ran only on Repaint.
 					GUIUtility.RotateAroundPivot(-indicatorRotation, center);
 				}
 			}

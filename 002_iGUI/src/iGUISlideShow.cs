@@ -223,15 +223,12 @@ namespace iGUI
 				}
 				imageCount = images.Length;
 				
-				// The opacity and enable lists are filled only once, so calling refreshStyle again
-				// does not append duplicates.
-				if (enables.Count == 0)
+				// The opacity and enable lists are filled up to imageCount, so calling refreshStyle
+				// again does not append duplicates.
+				for (int i = enables.Count; i < imageCount; i++)
 				{
-					for (int i = 0; i < imageCount; i++)
-					{
-						opacities.Add(0);
-						enables.Add(false);
-					}
+					opacities.Add(0);
+					enables.Add(false);
 				}
 				
 				//Recalculating each time because of imageCount change.
@@ -509,10 +506,8 @@ namespace iGUI
 		/// </summary>
 		private void shuffleAll()
 		{
-			// The loop stops at n > 1 and Random.Range(0, n) excludes n. As a result, the last
-			// element and index 0's final swap partner are never fully randomised. With 2 images,
-			// nothing is shuffled.
-			int n = images.Length -1;
+			// Each pass swaps the last unshuffled place with a random one at or before it.
+			int n = images.Length;
 			
 			while (n > 1)
 			{

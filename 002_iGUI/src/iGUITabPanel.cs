@@ -149,13 +149,6 @@ namespace iGUI
         /// </summary>
         public override void refreshStyle()
         {
-            tabLeftActive = new GUIStyle(tabLeft);
-            tabCenterActive = new GUIStyle(tabCenter);
-            tabRightActive = new GUIStyle(tabRight);
-
-            tabLeftActive.normal = tabLeftActive.active;
-            tabCenterActive.normal = tabCenterActive.active;
-            tabRightActive.normal = tabRightActive.active;
             // Styles are rebuilt only when a layout setting changed since the last rebuild, which
             // keeps hand-edited styles otherwise.
             if (this.lastTabType != this.tabType || this.lastTabPosition != this.tabPosition
@@ -167,6 +160,13 @@ namespace iGUI
                 this.lastTabAlignment = this.tabAlignment;
                 this.lastSidePadding = this.tabButtonSidePadding;
             }
+            tabLeftActive = new GUIStyle(tabLeft);
+            tabCenterActive = new GUIStyle(tabCenter);
+            tabRightActive = new GUIStyle(tabRight);
+
+            tabLeftActive.normal = tabLeftActive.active;
+            tabCenterActive.normal = tabCenterActive.active;
+            tabRightActive.normal = tabRightActive.active;
             setDynamicFontSize(dynamicFontSize);
         }
 
@@ -175,7 +175,7 @@ namespace iGUI
             this.tabType = tabType;
             if (this.lastTabType != this.tabType)
             {
-                initStyles();
+                refreshStyle();
                 refreshRect();
                 this.lastTabType = this.tabType;
             }
@@ -373,19 +373,20 @@ namespace iGUI
             {
                 try
                 {
-                    // An exception here leaves lastActivePanel unchanged, so the switch is tried
-                    // again on the next draw.
                     items[lastActivePanel].setEnabled(false);
                     items[activePanel].setEnabled(true);
                     executeEvent("TabChange");
                     if (tabChangeCallback != null)
                         tabChangeCallback(this);
                     executeActions(this.onTabChange);
-                    lastActivePanel = activePanel;
                 }
-                catch
+                catch (System.Exception exception)
                 {
+                    Debug.LogError(exception);
                 }
+                // Set whether or not a handler threw, so the switch does not run again on the
+                // next draw.
+                lastActivePanel = activePanel;
             }
             drawItems();
             base.draw();
@@ -441,6 +442,7 @@ namespace iGUI
             if (found)
             {
                 DestroyImmediate(element.gameObject);
+                titles.RemoveAt(index);
                 refreshRect();
                 // If the open panel was removed, the one before it is opened and the change is
                 // announced; removing panel 0 while it is open leaves the index at 0.
@@ -465,9 +467,6 @@ namespace iGUI
                     items[activePanel].enabled = true;
                 }
                 lastActivePanel = activePanel;
-                // The title is removed after refreshRect, so the lookups above ran while titles
-                // still held the removed entry.
-                titles.RemoveAt(index);
                 return true;
             }
             return false;
@@ -486,6 +485,9 @@ namespace iGUI
                 tabLeft.fontSize = Mathf.RoundToInt(titleRect.height * fontSize);
                 tabCenter.fontSize = tabLeft.fontSize;
                 tabRight.fontSize = tabLeft.fontSize;
+                tabLeftActive.fontSize = tabLeft.fontSize;
+                tabCenterActive.fontSize = tabLeft.fontSize;
+                tabRightActive.fontSize = tabLeft.fontSize;
             }
             else if (iGUIRoot.isTouchDevice)
             {
@@ -493,6 +495,9 @@ namespace iGUI
                 tabLeft.fontSize = 0;
                 tabCenter.fontSize = 0;
                 tabRight.fontSize = 0;
+                tabLeftActive.fontSize = 0;
+                tabCenterActive.fontSize = 0;
+                tabRightActive.fontSize = 0;
             }
         }
     }

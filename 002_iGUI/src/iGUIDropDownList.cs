@@ -688,17 +688,7 @@ namespace iGUI
 		{
 			if (options.Contains(option))
 			{
-				int index = options.IndexOf(option);
-				options.RemoveAt(index);
-				if (index < selectedIndex)
-				{
-					selectedIndex--;
-				}
-				else if (index == selectedIndex)
-				{
-					selectedIndex = -1;
-				}
-				refreshRect();
+				removeOption(options.IndexOf(option));
 				
 				return true;
 			}

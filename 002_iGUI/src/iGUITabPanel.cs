@@ -175,9 +175,9 @@ namespace iGUI
             this.tabType = tabType;
             if (this.lastTabType != this.tabType)
             {
+                // refreshStyle rebuilds the styles and their active copies and records the type.
                 refreshStyle();
                 refreshRect();
-                this.lastTabType = this.tabType;
             }
         }
 
